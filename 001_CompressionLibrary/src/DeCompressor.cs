@@ -1,0 +1,58 @@
+using System;
+using java.util.zip;
+using com.ms.vjsharp.cor;
+using java.lang;
+using com.ms.vjsharp.lang;
+namespace CompressionLibrary {
+
+    // C# version of: CompressionLibrary.DeCompressor (DeCompressor.jsl)
+    public class DeCompressor {
+        /// <summary>
+        /// Reused for every call; deCompress resets it first so each slice is read as its own
+        /// stream.
+        /// </summary>
+        private java.util.zip.Inflater inflater;
+        private sbyte[] buffer;
+
+        public DeCompressor() {
+            inflater = new Inflater();
+            DeCompressor deCompressor = this;
+            int tempInt1 = 65536;
+            if (tempInt1 < 0)
+            {
+                throw new NegativeArraySizeException();
+            }
+            // Restored text can be at most 65536 bytes; one inflate call stops when the buffer
+            // fills.
+            deCompressor.buffer = new sbyte[tempInt1];
+        }
+
+        [JavaThrownExceptions("1;java/util/zip/DataFormatException;")]
+        public virtual String deCompress(sbyte[] pData, int pOffSet, int pLength) {
+            inflater.reset();
+            // Only pData[pOffSet .. pOffSet+pLength) is read, so a slice of the compressor's
+            // shared buffer can be passed directly.
+            inflater.setInput(pData, pOffSet, pLength);
+            // Throws DataFormatException when the slice is not valid deflate data.
+            int tempInt1 = inflater.inflate(buffer);
+            // Only the inflated count is decoded, ignoring leftover bytes from earlier calls.
+            return StringImpl.createString(buffer, 0, tempInt1);
+        }
+        public virtual sbyte[] getBuffer() {
+            return buffer;
+        }
+        public virtual void setBuffer(sbyte[] pBuffer) {
+            buffer = pBuffer;
+        }
+        [JavaFlags(4227077), JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
+        public virtual object MemberwiseClone() {
+            ObjectImpl.clone(this);
+            return (object)base.MemberwiseClone();
+        }
+
+        [JavaFlags(4227073)]
+        public override String ToString() {
+            return ObjectImpl.jloToString(this);
+        }
+    }
+}
