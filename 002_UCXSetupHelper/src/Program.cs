@@ -254,7 +254,7 @@ namespace UCXSetupHelper {
                                                 // The suffix is the current year, month, day, hour
                                                 // and minute as twelve digits, so folders renamed
                                                 // within the same minute get the same suffix.
-                                                directory.MoveTo(directory.FullName + "_Old_" + DateTime.Now.ToString("yyyyMMddhhmm"));
+                                                directory.MoveTo(directory.FullName + "_Old_" + DateTime.Now.ToString("yyyyMMddHHmm"));
                                                 Console.WriteLine(oldFolder + " folder moved.");
                                             }
                                         } catch (Exception exThread) {
@@ -318,7 +318,7 @@ namespace UCXSetupHelper {
                         // can read it back, and the original name is recovered from the ".cmp"
                         // suffix alone.
                         using (DeflateStream Compress =
-                            new DeflateStream(outFile, CompressionMode.Compress)) {
+                            new DeflateStream(outFile, CompressionMode.Compress, true)) {
 
                             // Copy the source file into 
                             // the compression stream.
@@ -329,10 +329,10 @@ namespace UCXSetupHelper {
                             while ((numRead = inFile.Read(buffer, 0, buffer.Length)) != 0) {
                                 Compress.Write(buffer, 0, numRead);
                             }
-
-                            Console.WriteLine("Compressed {0} from {1} to {2} bytes.",
-                                fi.Name, fi.Length.ToString(), outFile.Length.ToString());
                         }
+
+                        Console.WriteLine("Compressed {0} from {1} to {2} bytes.",
+                            fi.Name, fi.Length.ToString(), outFile.Length.ToString());
                     }
                 }
             }
