@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CompressionLibrary;
 using java.util.zip;
 using Xunit;
@@ -9,7 +10,10 @@ namespace Tests {
         public void MessagesInARowRestoreThroughOneCompressorAndDeCompressor() {
             Compressor compressor = new Compressor();
             DeCompressor deCompressor = new DeCompressor();
-            foreach (String message in new[] { "a first message, longer than the second one", "second" }) {
+            // Random text of 200000 bytes: both it and its compressed form outgrow the 65536-byte buffers.
+            Random random = new Random(1);
+            String large = new String(Enumerable.Range(0, 200000).Select(i => (char)random.Next(32, 127)).ToArray());
+            foreach (String message in new[] { "a first message, longer than the second one", large, "second" }) {
                 int length = compressor.compress(message);
                 Assert.Equal(message, deCompressor.deCompress(compressor.getBuffer(), 0, length));
             }

@@ -44,6 +44,8 @@ namespace Tests {
         public void CompressWritesCmpFiles() {
             string source = Folder("src", "a.txt", "b.dll", ".hidden", "old.cmp");
             string destination = Path.Combine(root, "dst");
+            Run(null, "2", source, destination);
+            // A second run replaces the .cmp files left by the first.
             string output = Run(null, "2", source, destination);
             Assert.Equal(new[] { ".hidden", "a.txt", "b.dll" }, Names(source));
             Assert.Equal(new[] { "a.txt.cmp", "b.dll.cmp", "old.cmp" }, Names(destination));
@@ -62,6 +64,7 @@ namespace Tests {
             string cmp = Path.Combine(root, "cmp");
             Run(null, "2", source, cmp);
             string destination = Path.Combine(root, "dst");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(destination).FullName, "a.txt"), "older");
             Run(null, "1", cmp, destination);
             Assert.Equal(File.ReadAllBytes(Path.Combine(source, "a.txt")), File.ReadAllBytes(Path.Combine(destination, "a.txt")));
             Assert.Equal(new[] { "a.txt.cmp" }, Names(cmp));
@@ -77,6 +80,9 @@ namespace Tests {
             string cmp = Path.Combine(target, "cmp");
             Run(null, "2", lib, cmp);
             File.WriteAllText(Path.Combine(cmp, "readme.txt"), "not compressed");
+            Run(null, "0", target);
+            // A reinstall replaces an older library in lib64.
+            File.WriteAllText(Path.Combine(target, "lib64", "sqlite.dll"), "older");
             Run(null, "0", target);
             Assert.Contains("SETUP STARTED ON : ", File.ReadAllText(Path.Combine(target, "SetupLog.txt")));
             Assert.Equal(new[] { "SetupLog.txt", "cmp", "lib64" }, Names(target));

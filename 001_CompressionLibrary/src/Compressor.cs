@@ -24,8 +24,7 @@ namespace CompressionLibrary {
             {
                 throw new NegativeArraySizeException();
             }
-            // Output is capped at 65536 bytes; one deflate call fills at most this, so larger
-            // output is cut short.
+            // Output starts at 65536 bytes; compress grows the buffer when the output fills it.
             compressor.buffer = new sbyte[tempInt1];
         }
 
@@ -36,9 +35,17 @@ namespace CompressionLibrary {
             sbyte[] tempByteArray1 = StringImpl.getBytes(pMessage);
             deflater.setInput(tempByteArray1);
             deflater.finish();
-            // Returns only the bytes written by this one call; bytes past that count are left from
+            // Returns only the bytes written for this message; bytes past that count are left from
             // earlier messages.
-            return deflater.deflate(buffer);
+            int tempInt1 = deflater.deflate(buffer);
+            // A full buffer may leave output behind: grow it and deflate on.
+            while (tempInt1 == buffer.Length) {
+                sbyte[] tempByteArray2 = new sbyte[Math.Max(buffer.Length * 2, 65536)];
+                Array.Copy(buffer, tempByteArray2, tempInt1);
+                buffer = tempByteArray2;
+                tempInt1 += deflater.deflate(buffer, tempInt1, buffer.Length - tempInt1);
+            }
+            return tempInt1;
         }
         public virtual sbyte[] getBuffer() {
             return buffer;

@@ -22,8 +22,8 @@ namespace CompressionLibrary {
             {
                 throw new NegativeArraySizeException();
             }
-            // Restored text can be at most 65536 bytes; one inflate call stops when the buffer
-            // fills.
+            // Restored text starts at 65536 bytes; deCompress grows the buffer when the text fills
+            // it.
             deCompressor.buffer = new sbyte[tempInt1];
         }
 
@@ -35,6 +35,13 @@ namespace CompressionLibrary {
             inflater.setInput(pData, pOffSet, pLength);
             // Throws DataFormatException when the slice is not valid deflate data.
             int tempInt1 = inflater.inflate(buffer);
+            // A full buffer may leave text behind: grow it and inflate on.
+            while (tempInt1 == buffer.Length) {
+                sbyte[] tempByteArray1 = new sbyte[Math.Max(buffer.Length * 2, 65536)];
+                Array.Copy(buffer, tempByteArray1, tempInt1);
+                buffer = tempByteArray1;
+                tempInt1 += inflater.inflate(buffer, tempInt1, buffer.Length - tempInt1);
+            }
             // Only the inflated count is decoded, ignoring leftover bytes from earlier calls.
             return StringImpl.createString(buffer, 0, tempInt1);
         }

@@ -123,11 +123,12 @@ namespace UCXSetupHelper {
 
                                                 // Decompress writes its output beside the .cmp file,
                                                 // so that is where the file is looked for before
-                                                // moving. File.Move throws if the target already
-                                                // exists. Here that exception reaches the catch
-                                                // below and stops the remaining files.
-                                                if (File.Exists(fileToDecompress.Directory.FullName + "\\" + destination))
+                                                // moving. A file of that name already in lib64 is
+                                                // replaced, as File.Move will not overwrite it.
+                                                if (File.Exists(fileToDecompress.Directory.FullName + "\\" + destination)) {
+                                                    File.Delete(target + "\\" + destination);
                                                     File.Move(source + "\\" + destination, target + "\\" + destination);
+                                                }
                                             }
                                         }
                                     }
@@ -167,6 +168,9 @@ namespace UCXSetupHelper {
                                     foreach (FileInfo fileCmp in directorySelected.GetFiles()) {
                                         //................ Is current file a zip file?
                                         if (fileCmp.Extension.Equals(".cmp", StringComparison.OrdinalIgnoreCase)) {
+                                            // An older .cmp of that name is replaced, as MoveTo will not overwrite it.
+                                            if (!fileCmp.FullName.Equals(Path.GetFullPath(destinationCmp + "\\" + fileCmp.Name), StringComparison.OrdinalIgnoreCase))
+                                                File.Delete(destinationCmp + "\\" + fileCmp.Name);
                                             fileCmp.MoveTo(destinationCmp + "\\" + fileCmp.Name);
                                         }
                                     }
@@ -196,8 +200,12 @@ namespace UCXSetupHelper {
                                             // Same rule as above: "x.dll.cmp" becomes "x.dll".
                                             string destination = fileToDecompress.Name.Substring(0, fileToDecompress.Name.Length - 4);
 
-                                            if (File.Exists(fileToDecompress.Directory.FullName + "\\" + destination))
+                                            if (File.Exists(fileToDecompress.Directory.FullName + "\\" + destination)) {
+                                                // An older file of that name is replaced, as File.Move will not overwrite it.
+                                                if (!Path.GetFullPath(sourceDcp + "\\" + destination).Equals(Path.GetFullPath(destinationDcp + "\\" + destination), StringComparison.OrdinalIgnoreCase))
+                                                    File.Delete(destinationDcp + "\\" + destination);
                                                 File.Move(sourceDcp + "\\" + destination, destinationDcp + "\\" + destination);
+                                            }
                                         }
                                     }
                                 } else {
@@ -259,7 +267,7 @@ namespace UCXSetupHelper {
                                             }
                                         } catch (Exception exThread) {
                                             Console.WriteLine("Exception1 : " + exThread.Message);
-                                            Console.WriteLine("Error while moving folder : " + directorySelected.FullName + ".");
+                                            Console.WriteLine("Error while moving folder : " + directory.FullName + ".");
                                         }
                                     }
                                 }

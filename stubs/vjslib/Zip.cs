@@ -27,9 +27,12 @@ namespace java.util.zip {
             deflater.Finish();
         }
         public int deflate(sbyte[] output) {
-            byte[] bytes = new byte[output.Length];
+            return deflate(output, 0, output.Length);
+        }
+        public int deflate(sbyte[] output, int offset, int length) {
+            byte[] bytes = new byte[length];
             int count = deflater.Deflate(bytes);
-            Buffer.BlockCopy(bytes, 0, output, 0, count);
+            Buffer.BlockCopy(bytes, 0, output, offset, count);
             return count;
         }
     }
@@ -45,14 +48,17 @@ namespace java.util.zip {
             inflater.SetInput(Bytes.From(input, offset, length));
         }
         public int inflate(sbyte[] output) {
-            byte[] bytes = new byte[output.Length];
+            return inflate(output, 0, output.Length);
+        }
+        public int inflate(sbyte[] output, int offset, int length) {
+            byte[] bytes = new byte[length];
             int count;
             try {
                 count = inflater.Inflate(bytes);
             } catch (SharpZipBaseException e) {
                 throw new DataFormatException(e.Message);
             }
-            Buffer.BlockCopy(bytes, 0, output, 0, count);
+            Buffer.BlockCopy(bytes, 0, output, offset, count);
             return count;
         }
     }
