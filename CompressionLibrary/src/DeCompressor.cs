@@ -16,15 +16,9 @@ namespace CompressionLibrary {
 
         public DeCompressor() {
             inflater = new Inflater();
-            DeCompressor deCompressor = this;
-            int tempInt1 = 65536;
-            if (tempInt1 < 0)
-            {
-                throw new NegativeArraySizeException();
-            }
             // Restored text starts at 65536 bytes; deCompress grows the buffer when the text fills
             // it.
-            deCompressor.buffer = new sbyte[tempInt1];
+            buffer = new sbyte[65536];
         }
 
         [JavaThrownExceptions("1;java/util/zip/DataFormatException;")]
@@ -34,16 +28,16 @@ namespace CompressionLibrary {
             // shared buffer can be passed directly.
             inflater.setInput(pData, pOffSet, pLength);
             // Throws DataFormatException when the slice is not valid deflate data.
-            int tempInt1 = inflater.inflate(buffer);
+            int count = inflater.inflate(buffer);
             // A full buffer may leave text behind: grow it and inflate on.
-            while (tempInt1 == buffer.Length) {
-                sbyte[] tempByteArray1 = new sbyte[Math.Max(buffer.Length * 2, 65536)];
-                Array.Copy(buffer, tempByteArray1, tempInt1);
-                buffer = tempByteArray1;
-                tempInt1 += inflater.inflate(buffer, tempInt1, buffer.Length - tempInt1);
+            while (count == buffer.Length) {
+                sbyte[] grown = new sbyte[Math.Max(buffer.Length * 2, 65536)];
+                Array.Copy(buffer, grown, count);
+                buffer = grown;
+                count += inflater.inflate(buffer, count, buffer.Length - count);
             }
             // Only the inflated count is decoded, ignoring leftover bytes from earlier calls.
-            return StringImpl.createString(buffer, 0, tempInt1);
+            return StringImpl.createString(buffer, 0, count);
         }
         public virtual sbyte[] getBuffer() {
             return buffer;
@@ -54,7 +48,7 @@ namespace CompressionLibrary {
         [JavaFlags(4227077), JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
         public virtual object MemberwiseClone() {
             ObjectImpl.clone(this);
-            return (object)base.MemberwiseClone();
+            return base.MemberwiseClone();
         }
 
         [JavaFlags(4227073)]

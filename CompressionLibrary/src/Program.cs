@@ -24,7 +24,7 @@ namespace CompressionLibrary {
         [JavaFlags(4227077), JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
         public virtual object MemberwiseClone() {
             ObjectImpl.clone(this);
-            return (object)base.MemberwiseClone();
+            return base.MemberwiseClone();
         }
 
         [JavaFlags(4227073)]

@@ -4,9 +4,6 @@ using System;
 
 namespace java.lang {
 
-    public class NegativeArraySizeException : Exception {
-    }
-
     public class CloneNotSupportedException : Exception {
     }
 
