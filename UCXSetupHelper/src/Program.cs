@@ -19,8 +19,7 @@ namespace UCXSetupHelper {
         }
 
         /// <summary>
-        /// Values of the first argument. Cases 1 and 2 below use these numbers as literals, so
-        /// renumbering here must be mirrored there.
+        /// Values of the first argument.
         /// </summary>
         private enum FunctionIndicator
         {
@@ -61,7 +60,7 @@ namespace UCXSetupHelper {
                         case (int)FunctionIndicator.SqliteExtract: //Extract
                             #region [ SqliteExtract ]
                             //Create Setup Log File
-                            string setupTargetPath = GetArgument(args, 1);
+                            string setupTargetPath = GetArgument(args, (int)ParameterIndicator.SetupTargetPath);
                             // Append keeps the log from earlier runs. AutoFlush pushes each line
                             // to disk as it is written.
                             fileStream = new FileStream(setupTargetPath + "\\SetupLog.txt", FileMode.Append);
@@ -99,8 +98,8 @@ namespace UCXSetupHelper {
 
                                     // This uses the raw argument rather than the normalised path
                                     // above, so the separator is added explicitly.
-                                    String source = GetArgument(args, 1) + "\\cmp"; //UCXV600 P0020
-                                    String target = GetArgument(args, 1) + "\\lib64";
+                                    String source = GetArgument(args, (int)ParameterIndicator.SetupTargetPath) + "\\cmp"; //UCXV600 P0020
+                                    String target = GetArgument(args, (int)ParameterIndicator.SetupTargetPath) + "\\lib64";
                                     Console.WriteLine("Source=" + source);
                                     Console.WriteLine("Destination=" + target);
 
@@ -132,16 +131,16 @@ namespace UCXSetupHelper {
                                             }
                                         }
                                     }
-                                } catch (Exception ex9) {
-                                    if (!string.IsNullOrEmpty(ex9.Message))
-                                        Console.WriteLine(ex9.Message);
+                                } catch (Exception ex) {
+                                    if (!string.IsNullOrEmpty(ex.Message))
+                                        Console.WriteLine(ex.Message);
                                 }
 
                             }
                             //----End (To use AdminGui with NT2000 and XP)----
                             #endregion
                             break;
-                        case 2: // Compress
+                        case (int)FunctionIndicator.Compress:
                             #region [ Compress ]
                             // Missing destination means compress in place. A missing source skips
                             // the whole case.
@@ -178,7 +177,7 @@ namespace UCXSetupHelper {
                             }
                             #endregion
                             break;
-                        case 1:
+                        case (int)FunctionIndicator.DeCompress:
                             #region [ Decompress ]
                             string sourceDcp = GetArgument(args, 1);
                             string destinationDcp = GetArgument(args, 2);
@@ -223,7 +222,7 @@ namespace UCXSetupHelper {
                         case (int)FunctionIndicator.RenameOldFolders:
                             #region [ RenameOldFolders ]
                             //Create Setup Log File
-                            string renameSetupTargetPath = GetArgument(args, 1);
+                            string renameSetupTargetPath = GetArgument(args, (int)ParameterIndicator.SetupTargetPath);
                             // The log is appended to the same SetupLog.txt as the extract step, so
                             // one install leaves a single log.
                             fileStream = new FileStream(renameSetupTargetPath + "\\SetupLog.txt", FileMode.Append);
